@@ -9,7 +9,9 @@ public class BeerPanel : MonoBehaviour {
     List<BeerImage> remainingBeerGlasses = new List<BeerImage>();
 
     void Awake () {
-        BeerGame.OnZapfingFinished += FillOneBeer;
+        // Assigning drops the handlers of a reloaded scene's objects. GameManager adds its own in
+        // Start, which runs after every Awake.
+        BeerGame.OnZapfingFinished = FillOneBeer;
         BeerImage[] imgs = GetComponentsInChildren<BeerImage>();
         remainingBeerGlasses.AddRange(imgs);
     }

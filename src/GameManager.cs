@@ -37,17 +37,19 @@ public class GameManager : MonoBehaviour {
         };
 
         thrower = FindObjectOfType<BarKeeperThrow>();
-        BarKeeperThrow.OnThrow += () => {
+        // The events below are assigned, not added to, so that after a reload only this scene's
+        // objects handle them.
+        BarKeeperThrow.OnThrow = () => {
             SwitchMode(GameMode.ThrowingFinished);
         };
 
-        OrbitalObject.OnOrbitalObjectHitsPlanet += (orb)=> {
+        OrbitalObject.OnOrbitalObjectHitsPlanet = (orb)=> {
             Debug.Log("Orb hits planet!");
             beerpanel.RemoveOneBeer(false);
             Instantiate(MissEffect, orb.transform.position, Quaternion.identity);
         };
 
-        OrbitalObject.OnOrbitalObjectHitsTable += (orb, table)=> {
+        OrbitalObject.OnOrbitalObjectHitsTable = (orb, table)=> {
             Debug.Log("Orb hits table!");
             Instantiate(HitEffect, orb.transform.position, Quaternion.identity);
             table.TableWasHit();
@@ -63,7 +65,7 @@ public class GameManager : MonoBehaviour {
         AllTables = FindObjectsOfType<Table>();
         FreeTables.AddRange(AllTables);
 
-        Table.OnAlienLeftTable += (table) => {
+        Table.OnAlienLeftTable = (table) => {
             // The check keeps a table from being listed twice.
             if (!FreeTables.Contains(table))
             {
@@ -119,6 +121,17 @@ public class GameManager : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
+
+        // The next alien is seated 10 s after a table is free.
+        Table freeTable = FreeTables.Find(table => !table.IsOccupied);
+        if (freeTable != null) {
+            remainingTimeToNextTable -= Time.deltaTime;
+            if (remainingTimeToNextTable <= 0) {
+                freeTable.ActivateTable(20f);
+                FreeTables.Remove(freeTable);
+                remainingTimeToNextTable = 10f;
+            }
+        }
 
         if (CurrentGameMode == GameMode.ThrowingFinished) {
             if (!inputLock && Input.GetButtonDown("Throw")) {
