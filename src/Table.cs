@@ -12,7 +12,7 @@ public class Table : MonoBehaviour
     public bool IsOccupied => isOccupied;
 
     /// <summary>
-    /// Raised when the served alien leaves.
+    /// Raised when an alien leaves, served or at the end of its stay.
     /// </summary>
     public static UnityAction<Table> OnAlienLeftTable = (a) => { };
 
@@ -54,6 +54,7 @@ public class Table : MonoBehaviour
     {
         if (isOccupied && Time.time > leaveTime)
         {
+            LeaveTable();
         }
     }
 }
