@@ -33,10 +33,10 @@ public static class Program
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
         float seconds = 1;
-        if (words.Count > 0 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+        if (words.Count > 0 && float.TryParse(words[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float typed)) {
+            seconds = typed;
             words.RemoveAt(0);
-        else
-            seconds = 1;
+        }
         Input.Held.Clear();
         Input.Axes.Clear();
         foreach (var word in words) {

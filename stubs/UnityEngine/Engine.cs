@@ -41,7 +41,7 @@ namespace UnityEngine
             if (PendingScene != null) Load();
             Input.NextFrame();
             Time.time += Time.deltaTime;
-            foreach (var b in Running()) if (!b._started && b.gameObject.activeInHierarchy) { b._started = true; Send(b, "Start"); }
+            foreach (var b in Running()) if (b && !b._started && b.gameObject.activeInHierarchy) { b._started = true; Send(b, "Start"); }
             Broadcast("FixedUpdate");
             Physics();
             Broadcast("Update");
