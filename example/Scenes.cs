@@ -93,7 +93,7 @@ public static class Scenes
     }
 
     /// <summary>
-    /// A table on the surface with its alien, its beer and a trigger round it.
+    /// A table on the surface with a trigger round it; its alien and its beer are labels, shown while active.
     /// </summary>
     static void Table(Vector3 position)
     {
@@ -101,8 +101,9 @@ public static class Scenes
         go.transform.position = position;
         go.GetComponent<SphereCollider>().radius = 3;
         var table = go.AddComponent<Table>();
-        table.Alien = Child(go, "Alien", typeof(CameraFacingBillboard));
-        table.Beer = Child(go, "Beer");
+        table.Alien = Label(go, "Alien", "alien").gameObject;
+        table.Alien.AddComponent<CameraFacingBillboard>();
+        table.Beer = Label(go, "Beer", "beer").gameObject;
     }
 
     static GameObject Child(GameObject parent, string name, params Type[] components)

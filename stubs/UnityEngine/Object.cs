@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: objects, game objects, components and transforms.
-// Every GameObject made while no prefab is being built belongs to the loaded scene (Engine.Objects);
-// a prefab is an object tree that Engine.MakePrefab took out of it, and only its copies run.
+// Every GameObject belongs to the loaded scene (Engine.Objects) when it is made; a prefab is an
+// object tree that Engine.MakePrefab took out of it, and only its copies run.
 using System;
 using System.Collections;
 using System.Collections.Generic;
