@@ -122,7 +122,7 @@ public class GameManager : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        // The next alien is seated 10 s after a table is free.
+        // Counts down while a table stands free, then seats an alien there and starts the next count.
         Table freeTable = FreeTables.Find(table => !table.IsOccupied);
         if (freeTable != null) {
             remainingTimeToNextTable -= Time.deltaTime;
