@@ -41,7 +41,7 @@ namespace UnityEngine
             if (PendingScene != null) Load();
             Input.NextFrame();
             Time.time += Time.deltaTime;
-            foreach (var b in Running()) if (b && !b._started && b.gameObject.activeInHierarchy) { b._started = true; Send(b, "Start"); }
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>()) if (b && !b._started && b.gameObject.activeInHierarchy) { b._started = true; Send(b, "Start"); }
             Broadcast("FixedUpdate");
             Physics();
             Broadcast("Update");
@@ -78,12 +78,9 @@ namespace UnityEngine
             foreach (var go in Objects.Where(g => g.transform._parent == null).ToList()) go.Wake();
         }
 
-        static List<MonoBehaviour> Running() =>
-            Objects.Where(g => g.activeInHierarchy).SelectMany(g => g._components).OfType<MonoBehaviour>().ToList();
-
         static void Broadcast(string message)
         {
-            foreach (var b in Running()) if (b && b._started && b.gameObject.activeInHierarchy) Send(b, message);
+            foreach (var b in Object.FindObjectsOfType<MonoBehaviour>()) if (b && b._started && b.gameObject.activeInHierarchy) Send(b, message);
         }
 
         /// <summary>
