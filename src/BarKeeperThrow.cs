@@ -132,8 +132,6 @@ public class BarKeeperThrow : MonoBehaviour {
     }
 
     private void calculateStartVel() {
-        Vector3 pos = transform.position;
-
         Vector3 normal = transform.position.normalized;
 
         Vector3 right = Quaternion.AngleAxis(AimDir, normal) * Vector3.Cross(Vector3.up, normal);
