@@ -160,9 +160,9 @@ public class BarKeeperThrow : MonoBehaviour {
             // glass.
             OrbitalObject.CalculateOrbitalStep(ref pos, ref vel, BeerGlassPrefab.ObjectWeight, delta_of_trajectory);
 
-            // Stops once the arc comes within 51 units of the origin, and always adds that final
-            // point.
-            if (pos.sqrMagnitude < 51f * 51f)
+            // Stops once the arc comes within PlanetRadius of the origin, and always adds that
+            // final point.
+            if (pos.sqrMagnitude < OrbitalObject.PlanetRadius * OrbitalObject.PlanetRadius)
             {
                 trajectory.Add(pos);
                 break;
