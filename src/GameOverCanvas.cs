@@ -19,7 +19,7 @@ public class GameOverCanvas : MonoBehaviour {
     }
 
     void Update () {
-        _lockTime += Time.deltaTime;;
+        _lockTime += Time.deltaTime;
         // The 2 s delay ignores keys still pressed from play. A restart reloads the active scene
         // by name.
         if (Input.anyKeyDown && _lockTime > 2) {
